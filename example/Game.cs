@@ -85,6 +85,7 @@ public static class Game {
 		anthill.materialPointCapacities = new List<int> { 5, 10, 15 };
 		anthill.levels = new List<Anthill.AnthillLevelConfig> { level(20, 15), level(60, 25), level(1000, 40) };
 		anthill.startAnts = 5;
+		anthill.foodConsumptionPerAnt = 0.05f;
 		anthill.antOrderRadius = 3;
 		anthill.antScanRadius = 2;
 		anthill.antTranslateRadius = 2;
