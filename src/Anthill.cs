@@ -157,9 +157,9 @@ public class Anthill : MonoBehaviour {
 			foodConsumptionTime -= foodConsumptionInterval;
 		}
 
-		// Ants spawn only while food is positive and below the level's ant cap; otherwise food is
-		// set to zero and the oldest ants die one per death interval.
-		if (food > 0 && food < levels[level].maxAnts) {
+		// Ants spawn only while food is positive and the colony is below the level's ant cap;
+		// otherwise food is set to zero and the oldest ants die one per death interval.
+		if (food > 0 && ants.Count < levels[level].maxAnts) {
 				antSpawnTime += dt;
 				while (antSpawnTime > antSpawnInterval) {
 						// Spawning stops one ant below maxAnts.
