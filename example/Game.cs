@@ -129,7 +129,10 @@ public static class Game {
 		CloudThought thought = cloud.AddComponent<CloudThought>();
 		thought.parent = ant.transform;
 		thought.cloudSprites = blankSprites(7);
-		thought.farmVoices = thought.idleVoices = thought.enemyVoices = thought.alarmVoices = new[] { new AudioClip() };
+		thought.farmVoices = new[] { new AudioClip() };
+		thought.idleVoices = new[] { new AudioClip() };
+		thought.enemyVoices = new[] { new AudioClip() };
+		thought.alarmVoices = new[] { new AudioClip() };
 		child(ant, "Cargo").AddComponent<CargoScript>();
 		return ant;
 	}
