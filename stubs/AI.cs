@@ -42,8 +42,8 @@ namespace UnityEngine.AI {
 		public float remainingDistance => hasPath ? (target - NavMesh.nearest(transform.position)).magnitude : 0;
 
 		private void Update() {
-			Vector3 step = (target - NavMesh.nearest(transform.position)).normalized;
-			step *= remainingDistance > stoppingDistance ? Math.Min(speed * Time.deltaTime, remainingDistance) : 0;
+			float distance = remainingDistance;
+			Vector3 step = (target - NavMesh.nearest(transform.position)).normalized * (distance > stoppingDistance ? Math.Min(speed * Time.deltaTime, distance) : 0);
 			velocity = step * (1 / Time.deltaTime);
 			transform.position = NavMesh.nearest(transform.position + step);
 		}

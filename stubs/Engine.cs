@@ -154,15 +154,13 @@ namespace UnityEngine {
 			build();
 		}
 
+		/// <summary>The scene in hierarchy order, so that Find meets the first roots, such as the ground, first.</summary>
 		public static IEnumerable<GameObject> sceneObjects() {
-			Stack<GameObject> open = new Stack<GameObject>(roots);
-			while (open.Count > 0) {
-				GameObject obj = open.Pop();
-				yield return obj;
-				foreach (Transform child in obj.transform.children) {
-					open.Push(child.gameObject);
-				}
-			}
+			return roots.SelectMany(subtree);
+		}
+
+		private static IEnumerable<GameObject> subtree(GameObject obj) {
+			return obj.transform.children.SelectMany(child => subtree(child.gameObject)).Prepend(obj);
 		}
 
 		private static List<MonoBehaviour> behaviours() {
