@@ -110,16 +110,18 @@ public class GameTests {
 	[Fact]
 	public void startPlacesAntsAndFarmPointsOnTheGroundOutsideTheAnthill() {
 		anthill.startFoodPoints = anthill.startMaterialPoints = 300;
+		anthill.transform.localScale = new Vector3(5, 5, 5);
+		float anthillSize = anthill.transform.localScale.magnitude;
 		run(0.02f);
 		Assert.Equal(anthill.startAnts, anthill.getAntsCount());
-		Assert.All(anthill.getAnts(), ant => Assert.InRange(ant.getPosition().magnitude, 0, 3 * 1.75f));
+		Assert.All(anthill.getAnts(), ant => Assert.InRange(ant.getPosition().magnitude, 0, 3 * anthillSize));
 		FarmPoint[] points = anthill.getObjects().Cast<FarmPoint>().ToArray();
 		Assert.Equal(anthill.startFoodPoints, points.Count(point => point.getResource() == Resource.Food));
 		Assert.Equal(anthill.startMaterialPoints, points.Count(point => point.getResource() == Resource.Material));
 		Assert.Equal(2, points.Where(point => point.getResource() == Resource.Food).Select(point => point.getSprite().name).Distinct().Count());
 		Assert.All(points, point => {
 			Vector3 position = point.getPosition();
-			Assert.InRange(position.magnitude, 1.73f, 71);
+			Assert.InRange(position.magnitude, anthillSize, 71);
 			Assert.InRange(Math.Max(Math.Abs(position.x), Math.Abs(position.z)), 0, 50);
 		});
 	}
@@ -185,14 +187,17 @@ public class GameTests {
 
 	[Fact]
 	public void wavesGrowAndAntsFallOnAnEnemyUntilItIsGone() {
+		anthill.enemyAntSpawnIncrease = 10;
 		empty();
 		anthill.enemyAntSpawnInterval = 1;
 		run(1.02f);
-		EnemyAnt first = anthill.getObjects().OfType<EnemyAnt>().Single();
-		Assert.InRange(first.getSprite().transform.position.magnitude, 25, 71);
+		Assert.Equal(10, anthill.getObjects().OfType<EnemyAnt>().Count());
+		EnemyAnt first = anthill.getObjects().OfType<EnemyAnt>().First();
 		float distance = first.getSprite().transform.position.magnitude;
 		run(1);
-		Assert.Equal(3, anthill.getObjects().OfType<EnemyAnt>().Count());
+		EnemyAnt[] enemies = anthill.getObjects().OfType<EnemyAnt>().ToArray();
+		Assert.Equal(30, enemies.Length);
+		Assert.All(enemies, enemy => Assert.InRange(enemy.getSprite().transform.position.magnitude, 23, 71));
 		Assert.True(first.getSprite().transform.position.magnitude < distance - 0.9f);
 
 		anthill.enemyAntSpawnInterval = 1000;
