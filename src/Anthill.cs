@@ -200,7 +200,7 @@ public class Anthill : MonoBehaviour {
 					createEnemyAnt(position);
 			}
 
-			enemyAntSpawnTime %= dt;
+			enemyAntSpawnTime %= enemyAntSpawnInterval;
 			// Each wave is larger than the last by enemyAntSpawnIncrease.
 			enemyAntSpawnCount += enemyAntSpawnIncrease;
 		}
@@ -302,7 +302,7 @@ public class Anthill : MonoBehaviour {
 		this.material += material;
 		// Material is never reset, so each further level is reached when the total passes that
 		// level's neededMaterial.
-		if (this.material >= levels[level].neededMaterial) {
+		if (level < levels.Count - 1 && this.material >= levels[level].neededMaterial) {
 			level++;
 		}
 	}

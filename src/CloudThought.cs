@@ -86,7 +86,11 @@ public class CloudThought : MonoBehaviour {
     {
         if (anthill.checkVoice())
         {
-            anthill.addSound();
+            // A clip still playing is cut by the new one, which keeps its voice slot.
+            if (removeSound <= 0f)
+            {
+                anthill.addSound();
+            }
             aud.clip = getRoar(state);
             aud.Play();
             removeSound = 1f;

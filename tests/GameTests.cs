@@ -183,6 +183,10 @@ public class GameTests {
 		run(12);
 		Assert.Contains("Anthill level: 2", GUI.drawn);
 		Assert.True(anthill.getAntsCount() > anthill.levels[0].maxAnts);
+		anthill.addMaterial(anthill.levels.Last().neededMaterial);
+		anthill.addMaterial(1);
+		run(0.02f);
+		Assert.Contains("Anthill level: " + anthill.levels.Count, GUI.drawn);
 	}
 
 	[Fact]
