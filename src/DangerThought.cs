@@ -44,7 +44,7 @@ public class DangerThought : Thought {
 			ant.sacrifice((EnemyAnt)target);
 			ant.setThought(null);
 		} else {
-            checkExpiraton(ant, dt);
+            checkExpiration(ant, dt);
         }
 	}
 }

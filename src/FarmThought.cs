@@ -31,7 +31,7 @@ public class FarmThought : Thought {
 
 		ant.move(point.getPosition());
 		if (!ant.hasReachedTarget()) {
-			checkExpiraton(ant, dt);
+			checkExpiration(ant, dt);
 		} else if (point.farm() > 0) {
 			// Sent home at once, so that the point's own thought cannot catch the ant again.
 			ant.setResource(point.getResource());

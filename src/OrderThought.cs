@@ -26,7 +26,7 @@ public class OrderThought : Thought {
 		if (ant.hasReachedTarget()) {
 			ant.setThought(null);
 		} else {
-			checkExpiraton(ant, dt);
+			checkExpiration(ant, dt);
 		}
 	}
 }

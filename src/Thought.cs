@@ -38,7 +38,7 @@ public abstract class Thought {
 		return this.rating > rating;
 	}
 
-	protected void checkExpiraton(Ant ant, float dt) {
+	protected void checkExpiration(Ant ant, float dt) {
 		expirationTime -= dt;
 		if (expirationTime <= 0) {
 			ant.setThought(null);
