@@ -35,7 +35,6 @@ public class DangerThought : Thought {
 			return;
 		}
 
-		Vector3 curPos = ant.getSprite().transform.position;
 		ant.move(target.getSprite().transform.position);
 
 		if (ant.hasReachedTarget()) {
