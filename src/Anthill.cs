@@ -139,11 +139,10 @@ public class Anthill : MonoBehaviour {
 		}
 
 		foreach (EnemyAnt enemyAnt in enemyAnts) {
-			var AntPos1 = transform.position;
-			Vector3 AntPos2 = enemyAnt.getSprite().transform.position;
-			float distanceAnt = (AntPos1 - AntPos2).magnitude;
+			Vector3 enemyPos = enemyAnt.getSprite().transform.position;
+			float enemyToAnthillDistance = (transform.position - enemyPos).magnitude;
 			// Any enemy that gets within half the anthill size restarts the scene.
-			if (distanceAnt < anthillSize * 0.5f)
+			if (enemyToAnthillDistance < anthillSize * 0.5f)
 			{
 				restartGame();
 			}
@@ -243,11 +242,11 @@ public class Anthill : MonoBehaviour {
 	}
 
 	public void createFarmPoint(GameObject prefab, Vector3 position, Resource resource, float capacity, int farmTypeIndex = 0) {
-		FarmPoint food = new FarmPoint(this, prefab, position, farmTypeIndex);
-		food.setResource(resource);
-		food.setCapacity(capacity);
-		objects.Add(food);
-		allObjects.Add(food);
+		FarmPoint point = new FarmPoint(this, prefab, position, farmTypeIndex);
+		point.setResource(resource);
+		point.setCapacity(capacity);
+		objects.Add(point);
+		allObjects.Add(point);
 	}
 
 	public void createEnemyAnt(Vector3 position) {
