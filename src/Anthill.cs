@@ -85,7 +85,6 @@ public class Anthill : MonoBehaviour {
 		for (int i = 0; i < startFoodPoints; i++) {
 			int foodPointCapacity = foodPointCapacities[Random.Range(0, foodPointCapacities.Count)];
 			Vector3 position = new Vector3();
-			bool found = false;
 			// Retries until a point outside the anthill lies within 1 unit of the NavMesh; with no
 			// such point this loop never ends.
 			while (true) {
@@ -99,31 +98,23 @@ public class Anthill : MonoBehaviour {
 
 				if (NavMesh.SamplePosition(position, out hit, 1, NavMesh.AllAreas)) {
 					position = hit.position;
-					found = true;
-				}
-				if (found) {
 					break;
 				}
 			}
 			int randomFarmTypeIndex = Random.Range(0, foodSprites.Count);
 			createFarmPoint(foodSprites[randomFarmTypeIndex], position, Resource.Food, foodPointCapacity, randomFarmTypeIndex);
 		}
-		NavMeshHit hit2;
 		for (int i = 0; i < startMaterialPoints; i++) {
 			int materialPointCapacity = materialPointCapacities[Random.Range(0, materialPointCapacities.Count)];
 			Vector3 position = new Vector3();
-			bool found = false;
 			while (true) {
 				position = Random.insideUnitSphere * worldSize * (0.3f + i * 2.0f / startMaterialPoints);
 				position.y = 0;
 				if (position.magnitude < anthillSize) {
 					continue;
 				}
-				if (NavMesh.SamplePosition(position, out hit2, 1, NavMesh.AllAreas)) {
-					position = hit2.position;
-					found = true;
-				}
-				if (found) {
+				if (NavMesh.SamplePosition(position, out hit, 1, NavMesh.AllAreas)) {
+					position = hit.position;
 					break;
 				}
 			}
@@ -354,14 +345,7 @@ public class Anthill : MonoBehaviour {
 	public bool checkVoice()
 	{
 		// At most 10 voice clips may play at once across all ants.
-		if (voiceCount < 10)
-		{
-			return true;
-		}
-		else
-		{
-			return false;
-		}
+		return voiceCount < 10;
 	}
 
 	public void addSound()
