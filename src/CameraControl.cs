@@ -79,7 +79,6 @@ public class CameraControl : MonoBehaviour
 
         if (!menu)
         {
-            Camera cam = GetComponent<Camera>();
             // Zoom changes in proportion to the current size, then is clamped to the min and max.
             cam.orthographicSize -= Input.GetAxis("Mouse ScrollWheel") * cam.orthographicSize;
             if (cam.orthographicSize < minCamSize)
@@ -97,11 +96,11 @@ public class CameraControl : MonoBehaviour
             }
             if (Input.GetMouseButton(1))
             {
-                var mousePosT = lastMousePos - Input.mousePosition;
+                var mouseDelta = lastMousePos - Input.mousePosition;
                 // Pan is scaled by zoom so the drag speed on screen stays about the same at every
                 // camera size.
-                mousePosT *= cam.orthographicSize / PAN_ZOOM_FACTOR;
-                transform.Translate(mousePosT.x * mouseSensitivity, mousePosT.y * mouseSensitivity, 0);
+                mouseDelta *= cam.orthographicSize / PAN_ZOOM_FACTOR;
+                transform.Translate(mouseDelta.x * mouseSensitivity, mouseDelta.y * mouseSensitivity, 0);
                 lastMousePos = Input.mousePosition;
             }
 
@@ -113,7 +112,6 @@ public class CameraControl : MonoBehaviour
 		// Fires while the left button is held, so each frame sends a new order and creates a new
 		// effect.
 		if (Input.GetMouseButton(0)) {
-			Camera cam = GetComponent<Camera>();
 			var ray = cam.ScreenPointToRay(new Vector3(Input.mousePosition.x, Input.mousePosition.y, 0));
 			Debug.DrawRay(ray.origin, ray.direction * 10, Color.red);
 			RaycastHit hit;
