@@ -7,7 +7,7 @@ public class AntAnimator : MonoBehaviour
 
 	public string location;
 
-	private SpriteRenderer spr;
+	private SpriteRenderer spriteRenderer;
 
 	public Sprite[] sprites;
 
@@ -15,14 +15,14 @@ public class AntAnimator : MonoBehaviour
 
 	private float deltaTime;
 
-	private PathFinder pf;
+	private PathFinder pathFinder;
 
 	public bool enemy;
 
 	private void Start()
 	{
-		pf = GetComponentInParent<PathFinder>();
-		spr = GetComponent<SpriteRenderer>();
+		pathFinder = GetComponentInParent<PathFinder>();
+		spriteRenderer = GetComponent<SpriteRenderer>();
 	}
 
 	/// <summary>
@@ -34,7 +34,7 @@ public class AntAnimator : MonoBehaviour
 		deltaTime += Time.deltaTime;
 		// Time keeps adding up while stopped, so several frames may be skipped at once when the
 		// ant moves again.
-		if (!this.enemy && this.pf.getSpeed() <= 0.1f)
+		if (!this.enemy && this.pathFinder.getSpeed() <= 0.1f)
 		{
 			return;
 		}
@@ -52,6 +52,6 @@ public class AntAnimator : MonoBehaviour
 				this.frame = this.sprites.Length - 1;
 			}
 		}
-		this.spr.sprite = this.sprites[this.frame];
+		this.spriteRenderer.sprite = this.sprites[this.frame];
 	}
 }
