@@ -7,7 +7,7 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// One test a job of shared/JOBS.md, then the rules they rest on, on the scene the start builds.
+/// One test for each thing the player does or sees, then the rules they rest on, on the scene the start builds.
 /// </summary>
 public class GameTests {
 	private readonly Anthill anthill;
